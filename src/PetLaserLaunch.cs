@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-public class PetLaserLaunch : BaseBulletLaunch
+public class PetLaserLaunch : PlayerLaunch
 {
 
     bool refreshState = false;
@@ -34,30 +34,6 @@ public class PetLaserLaunch : BaseBulletLaunch
         for (int i = 0; i < bulletList.Count; i++)
         {
             bulletList[i].LaunchBullet();
-        }
-    }
-
-    /// <summary>
-    /// Recursive; applies to all descendants, not to the root itself.
-    /// </summary>
-    public void SetSortingLayerName(Transform trans,string layerName)
-    {
-        foreach (Transform tran in trans)
-        {
-            if (tran.gameObject.GetComponent<Renderer>() != null)
-            {
-                tran.gameObject.GetComponent<Renderer>().sortingLayerName = layerName;
-            }
-            SetSortingLayerName(tran, layerName);
-        }
-    }
-
-    public void SetGameObjecLayer(Transform trans, int layer)
-    {
-        foreach (Transform tran in trans)
-        {
-            tran.gameObject.layer = layer;
-            SetGameObjecLayer(tran, layer);
         }
     }
 }
