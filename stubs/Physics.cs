@@ -28,13 +28,11 @@ namespace UnityEngine
     {
         internal static HashSet<(SphereCollider, SphereCollider)> touching = new HashSet<(SphereCollider, SphereCollider)>();
 
-        static List<SphereCollider> Colliders() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<SphereCollider>()).ToList();
-
         static bool Overlap(SphereCollider a, SphereCollider b) => V.Distance(a.transform.position, b.transform.position) < a.worldRadius + b.worldRadius;
 
         internal static void Contacts()
         {
-            List<SphereCollider> all = Colliders();
+            List<SphereCollider> all = GameObject.Live<SphereCollider>();
             HashSet<(SphereCollider, SphereCollider)> now = new HashSet<(SphereCollider, SphereCollider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
@@ -51,7 +49,7 @@ namespace UnityEngine
         static void Trigger(SphereCollider self, SphereCollider other)
         {
             foreach (MonoBehaviour b in self.GetComponents<MonoBehaviour>())
-                if (b.isLive && other.gameObject.activeInHierarchy && !other.Gone) b.Send("OnTriggerEnter", other);
+                if (b.isLive && other.isLive) b.Send("OnTriggerEnter", other);
         }
 
         /// <summary>Every collider on a layer in layerMask whose sphere comes within radius of the
@@ -59,7 +57,7 @@ namespace UnityEngine
         public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance, int layerMask)
         {
             V a = point1, e1 = (V)point2 - a, e2 = V.Normalize(direction) * maxDistance;
-            return Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Distance(c.transform.position, a, e1, e2) <= radius + c.worldRadius)
+            return GameObject.Live<SphereCollider>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && Distance(c.transform.position, a, e1, e2) <= radius + c.worldRadius)
                 .Select(c => new RaycastHit { collider = c }).ToArray();
         }
 
