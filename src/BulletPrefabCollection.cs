@@ -25,7 +25,7 @@ public class BulletPrefabCollection : MonoBehaviour
             }
             catch
             {
-                Debug.LogError("error in  " + bulletPrefabs[i].name);
+                Debug.LogError("error in bulletPrefabs[" + i + "]");
             }
         }
         return null;

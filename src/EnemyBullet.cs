@@ -144,9 +144,7 @@ public class EnemyBullet :BaseBullet
         {
             if (trackingTime > 0)
             {
-                // parentTrn is set only by the CenterTowardsToPlayer branch, so tracking depends
-                // on that aim type having run.
-                Vector3 tempDir = target.position - parentTrn.position;
+                Vector3 tempDir = target.position - transform.position;
                 tempDir.Normalize();
                 tempDir.z = 0;
                 transform.up = tempDir;

@@ -226,5 +226,7 @@ public class JobTests : SceneTest
         Assert.NotNull(laser.GetComponent<Laser>());
         Assert.NotSame(scene.prefabCollection.bulletPrefabs[2], laser);
         Assert.Null(scene.prefabCollection.getIBulletTransformByName("Missing"));
+        scene.prefabCollection.bulletPrefabs[0] = null;
+        Assert.NotNull(scene.prefabCollection.getIBulletTransformByName("Laser"));
     }
 }

@@ -46,18 +46,36 @@ public class RuleTests : SceneTest
         Transform centre = group[0].transform.parent;
         Vector3 aim = scene.player.transform.position - centre.position;
         aim.Normalize();
-        Assert.All(group, b => Assert.True(System.Numerics.Vector3.Dot(b.transform.up, aim) > 0.999f));
+        Assert.All(group, b => Assert.True(AimsAtPlayer(b.transform)));
         Assert.True(System.Numerics.Vector3.Dot(centre.up, aim) > 0.999f);
         float spin = group[0].transform.GetChild(0).localEulerAngles.z;
         scene.player.transform.position += new Vector3(3, 0, 0);
         SceneLoop.Run(0.1f);
         Assert.True(System.Numerics.Vector3.Dot(group[0].transform.up, aim) < 0.99f);
         Assert.Equal(20, (group[0].transform.GetChild(0).localEulerAngles.z - spin + 360) % 360, 1);
-        Vector3 heading = group[0].transform.up;
         SceneLoop.Run(2);
+        Vector3 heading = group[0].transform.up;
         scene.player.transform.position += new Vector3(-6, 0, 0);
         SceneLoop.Run(0.1f);
         Assert.Equal(heading, group[0].transform.up);
+    }
+
+    [Fact]
+    public void TrackingSteersFromTheBulletWhenTheAimIsNotTheCentre()
+    {
+        scene.enemyLaunch.id = 5;
+        SceneLoop.Run(0.7f);
+        scene.player.transform.position += new Vector3(3, 0, 0);
+        SceneLoop.Run(0.1f);
+        Assert.All(scene.enemyLaunch.bulletList, b => Assert.True(AimsAtPlayer(b.transform)));
+    }
+
+    bool AimsAtPlayer(Transform bullet)
+    {
+        Vector3 aim = scene.player.transform.position - bullet.position;
+        aim.z = 0;
+        aim.Normalize();
+        return System.Numerics.Vector3.Dot(bullet.up, aim) > 0.999f;
     }
 
     [Fact]
