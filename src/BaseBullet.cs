@@ -63,7 +63,7 @@ public class BaseBullet : MonoBehaviour
             {
                 //播放撞击特效;
                 float randomHeightYOffset =0.2f+ Random.value*0.5f;
-                Vector3 hitPos = base.transform.position + new Vector3(0, randomHeightYOffset, -2.0f);
+                Vector3 hitPos = transform.position + new Vector3(0, randomHeightYOffset, -2.0f);
                 SceneParticleController.Instance.PlayDicParticle(Random.value< 0.5f ? "FX_shouji01":"FX_shouji02", hitPos, enemy.transform, enemy.transform, 0);
 
                 enemy.BeAttack(damage);
