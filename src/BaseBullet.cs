@@ -148,8 +148,7 @@ public class BaseBullet : MonoBehaviour
         else if (curSpeedType == SpeedType.Accelerate)
         {
             // With speedFactor 16 and a 0.02 s fixed step, speed grows by 0.32 per step.
-            float deltaTime = Time.fixedDeltaTime;
-            speed += speedFactor * deltaTime;  
+            speed += speedFactor * Time.fixedDeltaTime;  
         }
     }
 

@@ -19,8 +19,7 @@ public class BulletPrefabCollection : MonoBehaviour
             {
                 if (bulletPrefabs[i].name == name)
                 {
-                    Transform tempTran = Instantiate(bulletPrefabs[i]);
-                    return tempTran;
+                    return Instantiate(bulletPrefabs[i]);
                 }
             }
             catch

@@ -32,7 +32,6 @@ public class PlayerBulletStraightLineLaunch : PlayerLaunch
         bulletArr[0].transform.parent.position = transform.position + new Vector3(0, 0.8f, 0.5f);
         bulletList.AddRange(bulletArr);
         SetBulletPos(bulletArr);
-        int Length = bulletArr.Length;
         for (int i = 0; i < bulletArr.Length; i++)
         {
             bulletArr[i].LaunchBullet();
@@ -50,11 +49,10 @@ public class PlayerBulletStraightLineLaunch : PlayerLaunch
 
     void SetBulletPos(BaseBullet[] bullet)
     {
-        int i = 0;
         switch (id)
         {
             case 3:
-                for (i = 0; i < bullet.Length; i++)
+                for (int i = 0; i < bullet.Length; i++)
                 {
                     // Bullets at x = 0 keep their position; the others move outward by up to dis.
                     if (bullet[i].transform.localPosition.x > 0)
@@ -77,7 +75,7 @@ public class PlayerBulletStraightLineLaunch : PlayerLaunch
     /// </summary>
     Vector3 GetPos( Vector3 startPos,Vector3 endPos,int count)
     {
-        Vector3 temp = startPos+(endPos-startPos)*animIndex * 1.0f / count ;
+        Vector3 temp = startPos+(endPos-startPos)*animIndex / count ;
         animIndex += sign;
         if (animIndex >= count)
         {
