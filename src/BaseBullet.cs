@@ -143,7 +143,7 @@ public class BaseBullet : MonoBehaviour
     {
         if (curSpeedType == SpeedType.Constant)
         {
-            speed = speed;
+            // A constant speed is left as it is.
         }
         else if (curSpeedType == SpeedType.Accelerate)
         {

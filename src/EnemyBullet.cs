@@ -7,9 +7,6 @@ using DG.Tweening;
 /// </summary>
 public class EnemyBullet :BaseBullet
 {
-    bool bInit = false;
-
-
     TowardsToPlayerType curTowardsToPlayerType;
     //自身是否拥有动画
     bool isSelfAnim;
