@@ -229,12 +229,12 @@ public class BulletManager : MonoBehaviour
         //防止Enemy里面的子弹这里回收失败
         if (tran.parent != bulletPool.transform)
         {
-            Transform enemyBulletGroup = tran.parent;
+            Transform bulletGroup = tran.parent;
             tran.parent = bulletPool.transform;
             bulletPool.Despawn(tran);
-            if (enemyBulletGroup.childCount <= 0)
+            if (bulletGroup.childCount <= 0)
             {
-                Destroy(enemyBulletGroup.gameObject);
+                Destroy(bulletGroup.gameObject);
             }
         }
         else
